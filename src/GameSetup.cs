@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameSetup : MonoBehaviour {
+
+    public static bool isLevelFinish;
+}
