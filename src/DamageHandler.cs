@@ -3,6 +3,7 @@ using UnityEngine;
 public class DamageHandler : MonoBehaviour {
 
     public float applyDamage;
+    public float health = 100;
     bool inHitCondition;
 
     public enum BehaviourAction {player,enemy};
@@ -26,6 +27,15 @@ public class DamageHandler : MonoBehaviour {
     {
         
 
+    }
+    void ApplyDamage(float damage)
+    {
+        health -= damage;
+        CarDestruction carDestruction = GetComponent<CarDestruction>();
+        if (health <= 0 && !carDestruction.isDestroyed)
+        {
+            carDestruction.Destroy(gameObject);
+        }
     }
     void OnCollisionEnter( Collision colInfo)
     {

@@ -80,6 +80,73 @@ public class GameTests
         Assert.Equal(target.position, agent.destination);
     }
 
+    static GameObject Car(string tag, DamageHandler.BehaviourAction behaviour)
+    {
+        GameObject car = new GameObject(tag) { tag = tag };
+        DamageHandler damage = car.AddComponent<DamageHandler>();
+        damage.behaviour = behaviour;
+        damage.applyDamage = 30;
+        CarDestruction destruction = car.AddComponent<CarDestruction>();
+        destruction.Fire = new GameObject("Fire");
+        destruction.Explosion = new GameObject("Explosion");
+        car.AddComponent<Rigidbody>();
+        return car;
+    }
+
+    static void Collide(GameObject a, GameObject b)
+    {
+        a.SendMessage("OnCollisionEnter", new Collision(b), SendMessageOptions.DontRequireReceiver);
+        b.SendMessage("OnCollisionEnter", new Collision(a), SendMessageOptions.DontRequireReceiver);
+    }
+
+    [Fact]
+    public void EnemyCollisionDamagesThePlayerUnlessHitCheckHoldsAnEnemy()
+    {
+        GameObject player = Car("Player", DamageHandler.BehaviourAction.player);
+        player.AddComponent<HitCheck>();
+        GameObject enemy = Car("EnemyCar", DamageHandler.BehaviourAction.enemy);
+        Engine.RunFrame(0.1f);
+
+        Collide(player, enemy);
+        Assert.Equal(70, player.GetComponent<DamageHandler>().health);
+        Assert.Equal(100, enemy.GetComponent<DamageHandler>().health);
+        player.SendMessage("OnTriggerEnter", enemy.AddComponent<Collider>(), SendMessageOptions.DontRequireReceiver);
+        Collide(player, enemy);
+        Assert.Equal(70, player.GetComponent<DamageHandler>().health);
+    }
+
+    static string[] Children(GameObject car) =>
+        Enumerable.Range(0, car.transform.childCount).Select(i => car.transform.GetChild(i).gameObject.name).ToArray();
+
+    [Fact]
+    public void CarDestructionRunsOnceWhenHealthRunsOut()
+    {
+        GameObject car = Car("EnemyCar", DamageHandler.BehaviourAction.enemy);
+        NavMeshAgent agent = car.AddComponent<NavMeshAgent>();
+        NavMeshMovement movement = car.AddComponent<NavMeshMovement>();
+        movement.target = new GameObject("Player").transform;
+        car.transform.rotation = Quaternion.LookRotation(new Vector3(1, 0, 0));
+        Engine.RunFrame(0.5f);
+
+        car.SendMessage("ApplyDamage", 60f, SendMessageOptions.RequireReceiver);
+        Assert.True(agent.enabled && movement.enabled);
+        car.SendMessage("ApplyDamage", 60f, SendMessageOptions.RequireReceiver);
+        Assert.False(agent.enabled || movement.enabled);
+        Engine.RunFrame(0.5f);
+        car.SendMessage("ApplyDamage", 60f, SendMessageOptions.RequireReceiver);
+        Assert.Equal(new Vector3(1000, 0, 0), car.GetComponent<Rigidbody>().force);
+        for (int i = 0; i < 4; i++)
+            Engine.RunFrame(0.5f);
+        Assert.Equal(new[] { "Fire" }, Children(car));
+        Engine.RunFrame(0.5f);
+        Assert.Equal(new[] { "Fire", "Explosion" }, Children(car));
+        for (int i = 0; i < 9; i++)
+            Engine.RunFrame(0.5f);
+        Assert.True(car);
+        Engine.RunFrame(0.5f);
+        Assert.False(car);
+    }
+
     static void Shows(PlayerSelection shop, int car, bool left, bool right, bool buy, bool select, string text)
     {
         Engine.RunFrame(0.1f);
