@@ -13,6 +13,8 @@ public class Controlshorizontal : MonoBehaviour {
     {
 
         SteeringEular = 0;
+        LeftRect = new Rect(0, 0, Screen.width / 2f, Screen.height);
+        RightRect = new Rect(Screen.width / 2f, 0, Screen.width / 2f, Screen.height);
     }
 
 	// Update is called once per frame

@@ -36,10 +36,10 @@ public class MoveTowards : MonoBehaviour {
 	void Update () 
 	{
 
-		distance = Vector3.Distance (transform.position, target.position);
 		//detecting the new point
 		if(targertArray.Length!=0)
 			target = targertArray [pointCount];
+		distance = Vector3.Distance (transform.position, target.position);
         //if point end
         if (distance == 0f)
         {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
@@ -24,7 +25,7 @@ public class GameTests
     }
 
     [Fact]
-    public void SteeringFollowsKeysAndButtons()
+    public void SteeringFollowsKeysButtonsAndTouches()
     {
         GameObject controls = new GameObject("Controls");
         Controlshorizontal horizontal = controls.AddComponent<Controlshorizontal>();
@@ -44,6 +45,14 @@ public class GameTests
         horizontal.OnBtnRightRelease();
         vertical.OnBtnRightRelease();
         Steers(0f);
+
+        Input.touches.Add(new Touch { position = new Vector2(100, 240), phase = TouchPhase.Began });
+        Steers(-0.1f);
+        Steers(-0.2f);
+        Input.touches.Add(new Touch { position = new Vector2(100, 240), phase = TouchPhase.Ended });
+        Steers(0f);
+        Input.touches.Add(new Touch { position = new Vector2(700, 240), phase = TouchPhase.Began });
+        Steers(0.1f);
     }
 
     [Fact]
@@ -145,6 +154,37 @@ public class GameTests
         Assert.True(car);
         Engine.RunFrame(0.5f);
         Assert.False(car);
+    }
+
+    [Fact]
+    public void WalkerStandsOnEveryWaypointInOrder()
+    {
+        Transform points = new GameObject("MovingPoints").transform;
+        Vector3[] spots = { new Vector3(0, 0, 2), new Vector3(2, 0, 3), new Vector3(2, 0, 6) };
+        foreach (Vector3 spot in spots)
+        {
+            Transform point = new GameObject("Point").transform;
+            point.position = spot;
+            point.parent = points;
+        }
+        GameObject walker = new GameObject("Walker");
+        Animation animation = walker.AddComponent<Animation>();
+        MoveTowards move = walker.AddComponent<MoveTowards>();
+        move.MovingPoints = points;
+        move.isMove = true;
+
+        List<Vector3> visited = new List<Vector3>();
+        for (int i = 0; i < 100 && move.isMove; i++)
+        {
+            Engine.RunFrame(0.1f);
+            if (spots.Contains(walker.transform.position) && !visited.Contains(walker.transform.position))
+                visited.Add(walker.transform.position);
+        }
+        Assert.Equal(spots, visited);
+        Assert.Equal(spots[2], walker.transform.position);
+        Assert.Equal("idle", animation.crossFaded);
+        Assert.False(move.isMove);
+        Assert.True(GameSetup.isLevelFinish);
     }
 
     static void Shows(PlayerSelection shop, int car, bool left, bool right, bool buy, bool select, string text)
