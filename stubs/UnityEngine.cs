@@ -1,5 +1,5 @@
-// A plain stand-in of the Unity engine, which no registry serves: not Unity, only the members that the game's
-// scripts, the example and the tests call, and Engine, a frame loop that plays the engine's part for the host.
+// A plain stand-in of the Unity engine, not Unity: only the members that the scripts, the example and the tests
+// call, and Engine, the frame loop that plays the engine's part.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,7 +31,7 @@ namespace UnityEngine
         public string tag;
         public bool activeSelf = true;
         public Transform transform;
-        internal List<Component> components = new List<Component>();
+        internal List<Component> components = new();
 
         public GameObject(string name)
         {
@@ -39,7 +39,6 @@ namespace UnityEngine
             transform = AddComponent<Transform>();
             Engine.objects.Add(this);
         }
-        internal override bool Alive => !destroyed && (transform.parent == null || transform.parent.gameObject.Alive);
         public GameObject gameObject => this;
         public void SetActive(bool value) => activeSelf = value;
         public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
@@ -75,7 +74,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public void StartCoroutine(string methodName) => Engine.Resume(this, (IEnumerator)Engine.Call(this, methodName));
+        public void StartCoroutine(string methodName) => Engine.Resume((IEnumerator)Engine.Call(this, methodName));
     }
 
     public class Transform : Component
@@ -83,7 +82,7 @@ namespace UnityEngine
         public Vector3 position;
         public Quaternion rotation = Quaternion.identity;
         Transform parentTransform;
-        List<Transform> children = new List<Transform>();
+        List<Transform> children = new();
 
         public Vector3 forward => rotation.forward;
         public int childCount => children.Count;
@@ -99,13 +98,13 @@ namespace UnityEngine
     public struct Vector2
     {
         public float x, y;
-        public Vector2(float x, float y) { this.x = x; this.y = y; }
+        public Vector2(float x, float y) => (this.x, this.y) = (x, y);
     }
 
     public struct Vector3
     {
         public float x, y, z;
-        public Vector3(float x, float y, float z = 0f) { this.x = x; this.y = y; this.z = z; }
+        public Vector3(float x, float y, float z = 0f) => (this.x, this.y, this.z) = (x, y, z);
         public static Vector3 forward => new Vector3(0, 0, 1);
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -117,7 +116,6 @@ namespace UnityEngine
             float distance = Distance(current, target);
             return distance <= maxDistanceDelta ? target : current + (target - current) * (maxDistanceDelta / distance);
         }
-        public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
     }
 
     // a rotation is held only as the way that it faces
@@ -134,7 +132,7 @@ namespace UnityEngine
     public struct Rect
     {
         public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public Rect(float x, float y, float width, float height) => (this.x, this.y, this.width, this.height) = (x, y, width, height);
         public bool Contains(Vector3 point) => point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
     }
 
@@ -151,8 +149,8 @@ namespace UnityEngine
     public static class Input
     {
         // set by the host, for one frame
-        public static List<Touch> touches = new List<Touch>();
-        public static HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+        public static List<Touch> touches = new();
+        public static HashSet<KeyCode> keysDown = new(), keysUp = new();
         public static int touchCount => touches.Count;
         public static Touch GetTouch(int index) => touches[index];
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
@@ -165,7 +163,7 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        internal static Dictionary<string, int> ints = new Dictionary<string, int>();
+        internal static Dictionary<string, int> ints = new();
         public static int GetInt(string key) => ints.GetValueOrDefault(key);
         public static void SetInt(string key, int value) => ints[key] = value;
     }
@@ -179,7 +177,7 @@ namespace UnityEngine
     public class AudioClip : Object { }
     public class AudioSource : Behaviour
     {
-        public List<AudioClip> played = new List<AudioClip>();
+        public List<AudioClip> played = new();
         public void PlayOneShot(AudioClip clip) => played.Add(clip);
     }
     public class Animation : Behaviour
@@ -207,9 +205,9 @@ namespace UnityEngine
     // the host's part: one frame of the engine, and an empty scene
     public static class Engine
     {
-        internal static List<GameObject> objects = new List<GameObject>();
-        internal static List<(Object obj, float at)> destroys = new List<(Object, float)>();
-        static List<(MonoBehaviour owner, IEnumerator routine, float at)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
+        internal static List<GameObject> objects = new();
+        internal static List<(Object obj, float at)> destroys = new();
+        static List<(IEnumerator routine, float at)> routines = new();
         internal static float time;
 
         public static void RunFrame(float seconds)
@@ -226,8 +224,7 @@ namespace UnityEngine
                 Call(b, "Update");
             var dueRoutines = routines.FindAll(r => r.at <= time);
             routines.RemoveAll(r => r.at <= time);
-            foreach (var r in dueRoutines.Where(r => r.owner))
-                Resume(r.owner, r.routine);
+            dueRoutines.ForEach(r => Resume(r.routine));
             destroys.FindAll(d => d.at <= time).ForEach(d => d.obj.destroyed = true);
             destroys.RemoveAll(d => d.at <= time);
             Input.touches.Clear();
@@ -244,10 +241,10 @@ namespace UnityEngine
             time = 0;
         }
 
-        internal static void Resume(MonoBehaviour owner, IEnumerator routine)
+        internal static void Resume(IEnumerator routine)
         {
             if (routine.MoveNext())
-                routines.Add((owner, routine, time + ((routine.Current as WaitForSeconds)?.seconds ?? 0f)));
+                routines.Add((routine, time + ((routine.Current as WaitForSeconds)?.seconds ?? 0f)));
         }
 
         // a script's method by name, private ones too, as the engine calls them
@@ -265,7 +262,7 @@ namespace UnityEngine.AI
         public float speed = 3.5f;
         public Vector3 destination;
 
-        // the engine's navigation, in its plainest form: each frame, straight towards the destination
+        // the engine's navigation, at its plainest: straight towards the destination
         void Update() => transform.position = Vector3.MoveTowards(transform.position, destination, speed * Time.deltaTime);
     }
 }

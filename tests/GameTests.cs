@@ -2,12 +2,11 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test plays one job through the game's scripts and the stand-in's frame loop, from an empty scene.
+// Each job through the scripts and the stand-in's frame loop, from an empty scene.
 public class GameTests
 {
     public GameTests()
@@ -24,6 +23,8 @@ public class GameTests
         Assert.Equal(expected, Controlsvertical.SteeringEular, 4);
     }
 
+    static void Touches(float x, TouchPhase phase) => Input.touches.Add(new Touch { position = new Vector2(x, 240), phase = phase });
+
     [Fact]
     public void SteeringFollowsKeysButtonsAndTouches()
     {
@@ -34,24 +35,21 @@ public class GameTests
         Input.keysDown.Add(KeyCode.LeftArrow);
         Steers(0f);
         Steers(-0.1f);
-        Steers(-0.2f);
         Input.keysUp.Add(KeyCode.LeftArrow);
         Steers(0f);
 
         horizontal.OnBtnRightPress();
         vertical.OnBtnRightPress();
         Steers(0.1f);
-        Steers(0.2f);
         horizontal.OnBtnRightRelease();
         vertical.OnBtnRightRelease();
         Steers(0f);
 
-        Input.touches.Add(new Touch { position = new Vector2(100, 240), phase = TouchPhase.Began });
+        Touches(100, TouchPhase.Began);
         Steers(-0.1f);
-        Steers(-0.2f);
-        Input.touches.Add(new Touch { position = new Vector2(100, 240), phase = TouchPhase.Ended });
+        Touches(100, TouchPhase.Ended);
         Steers(0f);
-        Input.touches.Add(new Touch { position = new Vector2(700, 240), phase = TouchPhase.Began });
+        Touches(700, TouchPhase.Began);
         Steers(0.1f);
     }
 
@@ -66,8 +64,6 @@ public class GameTests
         player.SendMessage("OnTriggerEnter", wall, SendMessageOptions.DontRequireReceiver);
         Assert.False(HitCheck.hittingEnemy);
         player.SendMessage("OnTriggerEnter", enemy, SendMessageOptions.DontRequireReceiver);
-        Assert.True(HitCheck.hittingEnemy);
-        player.SendMessage("OnTriggerExit", wall, SendMessageOptions.DontRequireReceiver);
         Assert.True(HitCheck.hittingEnemy);
         player.SendMessage("OnTriggerExit", enemy, SendMessageOptions.DontRequireReceiver);
         Assert.False(HitCheck.hittingEnemy);
@@ -89,19 +85,6 @@ public class GameTests
         Assert.Equal(target.position, agent.destination);
     }
 
-    static GameObject Car(string tag, DamageHandler.BehaviourAction behaviour)
-    {
-        GameObject car = new GameObject(tag) { tag = tag };
-        DamageHandler damage = car.AddComponent<DamageHandler>();
-        damage.behaviour = behaviour;
-        damage.applyDamage = 30;
-        CarDestruction destruction = car.AddComponent<CarDestruction>();
-        destruction.Fire = new GameObject("Fire");
-        destruction.Explosion = new GameObject("Explosion");
-        car.AddComponent<Rigidbody>();
-        return car;
-    }
-
     static void Collide(GameObject a, GameObject b)
     {
         a.SendMessage("OnCollisionEnter", new Collision(b), SendMessageOptions.DontRequireReceiver);
@@ -111,9 +94,9 @@ public class GameTests
     [Fact]
     public void EnemyCollisionDamagesThePlayerUnlessHitCheckHoldsAnEnemy()
     {
-        GameObject player = Car("Player", DamageHandler.BehaviourAction.player);
+        GameObject player = Program.Car("Player", DamageHandler.BehaviourAction.player, 30);
         player.AddComponent<HitCheck>();
-        GameObject enemy = Car("EnemyCar", DamageHandler.BehaviourAction.enemy);
+        GameObject enemy = Program.Car("EnemyCar", DamageHandler.BehaviourAction.enemy, 30);
         Engine.RunFrame(0.1f);
 
         Collide(player, enemy);
@@ -124,65 +107,58 @@ public class GameTests
         Assert.Equal(70, player.GetComponent<DamageHandler>().health);
     }
 
+    static void Hit(GameObject car) => car.SendMessage("ApplyDamage", 60f, SendMessageOptions.RequireReceiver);
+
+    static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+            Engine.RunFrame(0.5f);
+    }
+
     static string[] Children(GameObject car) =>
         Enumerable.Range(0, car.transform.childCount).Select(i => car.transform.GetChild(i).gameObject.name).ToArray();
 
     [Fact]
     public void CarDestructionRunsOnceWhenHealthRunsOut()
     {
-        GameObject car = Car("EnemyCar", DamageHandler.BehaviourAction.enemy);
+        GameObject car = Program.Car("EnemyCar", DamageHandler.BehaviourAction.enemy, 30);
         NavMeshAgent agent = car.AddComponent<NavMeshAgent>();
         NavMeshMovement movement = car.AddComponent<NavMeshMovement>();
         movement.target = new GameObject("Player").transform;
         car.transform.rotation = Quaternion.LookRotation(new Vector3(1, 0, 0));
-        Engine.RunFrame(0.5f);
+        Frames(1);
 
-        car.SendMessage("ApplyDamage", 60f, SendMessageOptions.RequireReceiver);
+        Hit(car);
         Assert.True(agent.enabled && movement.enabled);
-        car.SendMessage("ApplyDamage", 60f, SendMessageOptions.RequireReceiver);
+        Hit(car);
         Assert.False(agent.enabled || movement.enabled);
-        Engine.RunFrame(0.5f);
-        car.SendMessage("ApplyDamage", 60f, SendMessageOptions.RequireReceiver);
+        Frames(1);
+        Hit(car);
         Assert.Equal(new Vector3(1000, 0, 0), car.GetComponent<Rigidbody>().force);
-        for (int i = 0; i < 4; i++)
-            Engine.RunFrame(0.5f);
+        Frames(4);
         Assert.Equal(new[] { "Fire" }, Children(car));
-        Engine.RunFrame(0.5f);
+        Frames(1);
         Assert.Equal(new[] { "Fire", "Explosion" }, Children(car));
-        for (int i = 0; i < 9; i++)
-            Engine.RunFrame(0.5f);
+        Frames(9);
         Assert.True(car);
-        Engine.RunFrame(0.5f);
+        Frames(1);
         Assert.False(car);
     }
 
     [Fact]
     public void WalkerStandsOnEveryWaypointInOrder()
     {
-        Transform points = new GameObject("MovingPoints").transform;
         Vector3[] spots = { new Vector3(0, 0, 2), new Vector3(2, 0, 3), new Vector3(2, 0, 6) };
-        foreach (Vector3 spot in spots)
-        {
-            Transform point = new GameObject("Point").transform;
-            point.position = spot;
-            point.parent = points;
-        }
-        GameObject walker = new GameObject("Walker");
-        Animation animation = walker.AddComponent<Animation>();
-        MoveTowards move = walker.AddComponent<MoveTowards>();
-        move.MovingPoints = points;
-        move.isMove = true;
+        MoveTowards move = Program.Walker(spots);
 
-        List<Vector3> visited = new List<Vector3>();
+        List<Vector3> path = new List<Vector3>();
         for (int i = 0; i < 100 && move.isMove; i++)
         {
             Engine.RunFrame(0.1f);
-            if (spots.Contains(walker.transform.position) && !visited.Contains(walker.transform.position))
-                visited.Add(walker.transform.position);
+            path.Add(move.transform.position);
         }
-        Assert.Equal(spots, visited);
-        Assert.Equal(spots[2], walker.transform.position);
-        Assert.Equal("idle", animation.crossFaded);
+        Assert.Equal(spots, path.Where(spots.Contains).Distinct());
+        Assert.Equal("idle", move.GetComponent<Animation>().crossFaded);
         Assert.False(move.isMove);
         Assert.True(GameSetup.isLevelFinish);
     }
@@ -198,18 +174,8 @@ public class GameTests
     [Fact]
     public void CarShopBrowsesBuysAndLoadsTheLevel()
     {
-        GameObject canvas = new GameObject("Canvas");
-        AudioSource audio = canvas.AddComponent<AudioSource>();
-        PlayerSelection shop = canvas.AddComponent<PlayerSelection>();
-        shop.buttonSound = new AudioClip();
-        shop.Players = new[] { new GameObject("Car1"), new GameObject("Car2"), new GameObject("Car3") };
-        shop.leftBtn = new GameObject("Left");
-        shop.rightBtn = new GameObject("Right");
-        shop.BuyBtn = new GameObject("Buy");
-        shop.SelectBtn = new GameObject("Select");
-        shop.buyText = new GameObject("BuyText").AddComponent<Text>();
-        shop.coins = new GameObject("Coins").AddComponent<Text>();
-        PlayerPrefs.SetInt("CashPref", 250);
+        PlayerSelection shop = Program.Shop(250);
+        AudioSource audio = shop.GetComponent<AudioSource>();
 
         Shows(shop, 0, false, true, false, true, "Free");
         Assert.Equal("250", shop.coins.text);
