@@ -1,6 +1,4 @@
 using UnityEngine;
-using Rect = UnityEngine.Rect;
-using MonoBehaviour = UnityEngine.MonoBehaviour;
 
 public class Controlsvertical : MonoBehaviour {
 	
