@@ -26,7 +26,7 @@ public class CarDestruction : MonoBehaviour {
         
         GetComponent<Rigidbody>().AddForce(hittingObject.transform.forward * 1000);
         
-        GameObject fire = Instantiate(Fire, transform.position, transform.rotation) as GameObject;
+        GameObject fire = Instantiate(Fire, transform.position, transform.rotation);
         fire.transform.parent = gameObject.transform;
         StartCoroutine("ExplosionDelay");
 
@@ -35,7 +35,7 @@ public class CarDestruction : MonoBehaviour {
     IEnumerator ExplosionDelay()
     {
         yield return new WaitForSeconds(3f);
-        GameObject explosion = Instantiate(Explosion, this.gameObject.transform.position, this.gameObject.transform.rotation) as GameObject;
+        GameObject explosion = Instantiate(Explosion, this.gameObject.transform.position, this.gameObject.transform.rotation);
         explosion.transform.parent = this.gameObject.transform;
         Destroy(this.gameObject, 5f);
        

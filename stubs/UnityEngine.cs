@@ -16,12 +16,12 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => o != null && o.Alive;
 
         // art is not copied: the copy is a blank placeholder with the original's name
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             GameObject copy = new GameObject(original.name);
             copy.transform.position = position;
             copy.transform.rotation = rotation;
-            return copy;
+            return copy as T;
         }
         public static void Destroy(Object obj, float t = 0f) => Engine.destroys.Add((obj, Engine.time + t));
     }
