@@ -20,8 +20,7 @@ public class MoveTowards : MonoBehaviour {
 		pointCount = 0;
         if (MovingPoints)
 		{
-			int j = MovingPoints.transform.childCount;
-			targertArray = new Transform[j];
+			targertArray = new Transform[MovingPoints.transform.childCount];
 			for(int i = 0 ; i<targertArray.Length;i++)
 			{
 				targertArray[i] = MovingPoints.transform.GetChild(i);
