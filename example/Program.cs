@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
 
-// The start: plays the engine's part. It builds one scene from the scripts, wires their fields, runs frames
-// with input and collisions, and prints what each job did.
+// Plays the engine's part: it builds one scene from the scripts, wires their fields, runs frames
+// with input and collisions, and prints what each script did.
 public static class Program
 {
     static void Main()

@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job through the scripts and the stand-in's frame loop, from an empty scene.
+// Each script's work through the stand-in's frame loop, from an empty scene.
 public class GameTests
 {
     public GameTests()
